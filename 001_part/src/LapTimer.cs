@@ -91,6 +91,8 @@ public class LapTimer : MonoBehaviour
         {
             LapTimer.playOnce = true;
             LapTimer.showUnityAd = true;
+            LapTimer.topTimeText = LapTimer.gameTime;
+            LapTimer.congrateText = "Congratulations! Level Complete";
             this.CancelInvoke("startTimer");
         }
         // minutes and seconds stay unset until the first tick, so zero elapsed time uses a fixed

@@ -13,7 +13,7 @@ public class ButtonTouch : MonoBehaviour
     /// </summary>
     static int sValue = 0;
     private int control;
-	private string soundState=string.Empty;
+	private string soundState="NORMAL";
     private RuntimePlatform platform = Application.platform;
 
     void Start()
@@ -44,7 +44,7 @@ public class ButtonTouch : MonoBehaviour
                         this.guiTexture.texture = buttonTex[1];
                         // These two names act on every frame the touch stays on them, not only on
                         // release, so holding keeps repeating the action.
-                        if(this.guiTexture.name=="PositiveButton" || this.guiTexture.name=="NegativeButton")
+                        if(this.guiTexture.name=="PlusBtn" || this.guiTexture.name=="MinuBtn")
                             onTouchButton(this.guiTexture.name);
                     }
                 }
@@ -54,7 +54,7 @@ public class ButtonTouch : MonoBehaviour
                     if (this.guiTexture.HitTest(Input.GetTouch(0).position))
                     {
                         this.guiTexture.texture = buttonTex[1];
-                        if(this.guiTexture.name=="PositiveButton" || this.guiTexture.name=="NegativeButton")
+                        if(this.guiTexture.name=="PlusBtn" || this.guiTexture.name=="MinuBtn")
                             onTouchButton(this.guiTexture.name);
                     }
                     else
@@ -190,8 +190,7 @@ public class ButtonTouch : MonoBehaviour
     }
     private void playSound(AudioClip clip)
     {
-        // soundState starts empty and is never changed here, so this plays only once something
-        // sets it to "NORMAL".
+        // soundState starts as "NORMAL", so the button sound plays.
         if (soundState == "NORMAL")
         {
             GetComponent<AudioSource>().PlayOneShot(clip);

@@ -17,12 +17,12 @@ public class Set_Check_Point : MonoBehaviour
 
       if (strLast == string.Empty || strLast == null)
       {
-          strLast = gameObject.name;
+          strLast = other.gameObject.name;
       }
-      else if (!alCheckedPoint.Contains(gameObject.name))
+      else if (!alCheckedPoint.Contains(other.gameObject.name))
       {
           // Appended only when absent, keeping each name once.
-          strLast = strLast + "," + gameObject.name;
+          strLast = strLast + "," + other.gameObject.name;
       }
       PlayerPrefs.SetString(key, strLast);
       guitext.text = other.gameObject.name + " Completed"; 
