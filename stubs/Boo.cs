@@ -1,0 +1,14 @@
+// Stand-in for Boo's runtime (Boo.Lang), which LapTimer calls since it came from UnityScript; no
+// registry serves it here. op_Addition concatenates, as Boo's string addition does. The other
+// namespaces are declared empty so that LapTimer's using lines compile unchanged.
+namespace Boo.Lang.Runtime
+{
+    public static class RuntimeServices
+    {
+        public static string op_Addition(string lhs, string rhs) => lhs + rhs;
+        public static string op_Addition(string lhs, object rhs) => lhs + rhs;
+    }
+}
+
+namespace Boo.Lang.Builtins { }
+namespace UnityScript.Lang { }
