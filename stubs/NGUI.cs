@@ -34,14 +34,12 @@ public class InvGameItem
 {
     public enum Quality { Junk, Poor, Plain, Standard, Solid, Fine, Keen, Rare, Choice, Heroic, Mythic, Peerless }
 
-    public int id;
     public InvBaseItem baseItem;
     public Quality quality;
     public int itemLevel;
 
     public InvGameItem(int id, InvBaseItem baseItem)
     {
-        this.id = id;
         this.baseItem = baseItem;
     }
 }
