@@ -68,6 +68,7 @@ static class Program
                 case 14: bridge.gameObject.SendMessage("OnTriggerExit", bike.GetComponent<Collider>()); happened = "off the bridge"; break;
                 case 15: Meet("1", "CheckPoint"); happened = "checkpoint 1"; break;
                 case 17: Meet("2", "CheckPoint"); happened = "checkpoint 2"; break;
+                case 18: Meet("Finish", "Finish"); happened = "crosses the finish before checkpoint 3"; break;
                 case 19: bike.SendMessage("OnCollisionEnter", new Collision { gameObject = new GameObject("3") { tag = "CheckPoint" } }); happened = "checkpoint 3 (collision)"; break;
                 case 21: Meet("Finish", "Finish"); happened = "crosses the finish"; break;
             }

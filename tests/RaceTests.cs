@@ -83,7 +83,7 @@ public class RaceTests
     public void CountdownShowsTheSignalsThenOpensTheRace()
     {
         Timer();
-        PlayerPrefs.SetString("start", "");
+        PlayerPrefs.SetString("start", "1"); // left from the last race
         Engine.Run(0.6f);
         var drawn = new List<Texture>();
         for (int second = 1; second <= 5; second++)
@@ -98,6 +98,7 @@ public class RaceTests
         Engine.Run(0.9f);
         Assert.True(LapTimer.isTimeUp);
         Assert.Equal("", PlayerPrefs.GetString("start"));
+        Assert.Equal(0, LapTimer.totTime);
         Engine.Run(1);
         Assert.False(LapTimer.isTimeUp);
         Assert.Equal("1", PlayerPrefs.GetString("start"));

@@ -71,6 +71,8 @@ public class LapTimer : MonoBehaviour
         LapTimer.isTimeUp = true;
         LapTimer.isLevelFailed = false;
         LapTimer.isLevelComp = false;
+        // "start" is kept from the last race, so it is cleared here and the clock waits for it.
+        PlayerPrefs.SetString("start", string.Empty);
         this.StartCoroutine(this.countDownStart());
         // The saved best time is in seconds and defaults to 0, which shows as "00:00".
         this.setBestMinSec(PlayerPrefs.GetInt("time", 0));
@@ -79,8 +81,8 @@ public class LapTimer : MonoBehaviour
 
     public virtual void Update()
     {
-        // A missing "start" key counts as "1". The once flag keeps startTimer from being started
-        // twice.
+        // Start clears "start"; the countdown or the Start line sets it to "1". The once flag keeps
+        // startTimer from being started twice.
         if (PlayerPrefs.GetString("start", "1") == "1" && !this.once)
         {
             this.StartCoroutine(this.startTimer());

@@ -39,7 +39,7 @@ public class Finish_Line : MonoBehaviour {
 				LapTimer.isTimeUp = true;
 				LapTimer.isLevelComp = true;
 			}else{
-				notificationMassage.text=string.Empty;
+				notificationMassage.text="Complete All Check Points";
 				Invoke("removeMassage",1.0f);
 			}
 			Debug.Log(value);
@@ -109,7 +109,7 @@ public class Finish_Line : MonoBehaviour {
 				LapTimer.isTimeUp = true;
 				LapTimer.isLevelComp = true;
 			}else{
-				notificationMassage.text=string.Empty;
+				notificationMassage.text="Complete All Check Points";
 				Invoke("removeMassage",1.0f);
 			}
 			Debug.Log(value);
