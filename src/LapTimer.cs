@@ -1,9 +1,6 @@
 using System.Collections;
 using Boo.Lang.Runtime;
-using Boo.Lang.Builtins;
 using UnityEngine;
-using UnityScript;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class LapTimer : MonoBehaviour

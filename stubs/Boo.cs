@@ -1,6 +1,5 @@
 // Stand-in for Boo's runtime (Boo.Lang), which LapTimer calls since it came from UnityScript; no
-// registry serves it here. op_Addition concatenates, as Boo's string addition does. The other
-// namespaces are declared empty so that LapTimer's using lines compile unchanged.
+// registry serves it here. op_Addition concatenates, as Boo's string addition does.
 namespace Boo.Lang.Runtime
 {
     public static class RuntimeServices
@@ -9,6 +8,3 @@ namespace Boo.Lang.Runtime
         public static string op_Addition(string lhs, object rhs) => lhs + rhs;
     }
 }
-
-namespace Boo.Lang.Builtins { }
-namespace UnityScript.Lang { }
