@@ -107,15 +107,15 @@ public class LapTimer : MonoBehaviour
         // Rounding to hundredths and then casting truncates to whole units, and the value is
         // doubled for display. For example, a magnitude of 7.46 becomes 7, then 14, shown as "14".
         // A magnitude of 3.2 becomes 3, then 6, shown as "06".
-        int num = (int)(Mathf.Round(this.quadBike.rigidbody.velocity.magnitude * 100) / 100);
-        int num2 = (int)(num * 2f);
-        if (num2 <= 9)
+        int speed = (int)(Mathf.Round(this.quadBike.rigidbody.velocity.magnitude * 100) / 100);
+        int shownSpeed = speed * 2;
+        if (shownSpeed <= 9)
         {
-            LapTimer.speedText = RuntimeServices.op_Addition("0", (object)num2);
+            LapTimer.speedText = RuntimeServices.op_Addition("0", shownSpeed);
         }
         else
         {
-            LapTimer.speedText = RuntimeServices.op_Addition(string.Empty, (object)num2);
+            LapTimer.speedText = RuntimeServices.op_Addition(string.Empty, shownSpeed);
         }
     }
 
@@ -123,7 +123,7 @@ public class LapTimer : MonoBehaviour
     {
         while (!LapTimer.isLevelComp)
         {
-            yield return (object)new WaitForSeconds(1);
+            yield return new WaitForSeconds(1);
             LapTimer.totTime = LapTimer.totTime + 1;
             this.setMinSec(LapTimer.totTime);
         }
@@ -135,45 +135,45 @@ public class LapTimer : MonoBehaviour
     /// </summary>
     public virtual void setMinSec(int time)
     {
-        int num = time % 60;
-        if (num <= 9)
+        int sec = time % 60;
+        if (sec <= 9)
         {
-            this.seconds = RuntimeServices.op_Addition("0", (object)num);
+            this.seconds = RuntimeServices.op_Addition("0", sec);
         }
         else
         {
-            this.seconds = RuntimeServices.op_Addition(string.Empty, (object)num);
+            this.seconds = RuntimeServices.op_Addition(string.Empty, sec);
         }
-        int num2 = time / 60;
-        if (num2 <= 9)
+        int min = time / 60;
+        if (min <= 9)
         {
-            this.minutes = RuntimeServices.op_Addition("0", (object)num2);
+            this.minutes = RuntimeServices.op_Addition("0", min);
         }
         else
         {
-            this.minutes = RuntimeServices.op_Addition(string.Empty, (object)num2);
+            this.minutes = RuntimeServices.op_Addition(string.Empty, min);
         }
     }
 
     public virtual void setBestMinSec(int btime)
     {
-        int num = btime % 60;
-        if (num <= 9)
+        int sec = btime % 60;
+        if (sec <= 9)
         {
-            this.bestSec = RuntimeServices.op_Addition("0", (object)num);
+            this.bestSec = RuntimeServices.op_Addition("0", sec);
         }
         else
         {
-            this.bestSec = RuntimeServices.op_Addition(string.Empty, (object)num);
+            this.bestSec = RuntimeServices.op_Addition(string.Empty, sec);
         }
-        int num2 = btime / 60;
-        if (num2 <= 9)
+        int min = btime / 60;
+        if (min <= 9)
         {
-            this.bestMin = RuntimeServices.op_Addition("0", (object)num2);
+            this.bestMin = RuntimeServices.op_Addition("0", min);
         }
         else
         {
-            this.bestMin = RuntimeServices.op_Addition(string.Empty, (object)num2);
+            this.bestMin = RuntimeServices.op_Addition(string.Empty, min);
         }
     }
 
@@ -182,33 +182,22 @@ public class LapTimer : MonoBehaviour
         if (this.counter == 1)
         {
             // Width and height both use the screen width, so the signal is drawn as a square.
-            GUI.DrawTexture(new Rect(((float)(UnityEngine.Screen.width) * 0.4f), ((float)(UnityEngine.Screen.height) * 0.3f), ((float)(UnityEngine.Screen.width) * 0.2f), ((float)(UnityEngine.Screen.width) * 0.2f)), this.signalTexture1);
+            GUI.DrawTexture(new Rect(Screen.width * 0.4f, Screen.height * 0.3f, Screen.width * 0.2f, Screen.width * 0.2f), this.signalTexture1);
         }
         if (this.counter == 2)
         {
-            GUI.DrawTexture(new Rect(((float)(UnityEngine.Screen.width) * 0.4f), ((float)(UnityEngine.Screen.height) * 0.3f), ((float)(UnityEngine.Screen.width) * 0.2f), ((float)(UnityEngine.Screen.width) * 0.2f)), this.signalTexture2);
+            GUI.DrawTexture(new Rect(Screen.width * 0.4f, Screen.height * 0.3f, Screen.width * 0.2f, Screen.width * 0.2f), this.signalTexture2);
         }
         if (this.counter == 3)
         {
-            GUI.DrawTexture(new Rect(((float)(UnityEngine.Screen.width) * 0.4f), ((float)(UnityEngine.Screen.height) * 0.3f), ((float)(UnityEngine.Screen.width) * 0.2f), ((float)(UnityEngine.Screen.width) * 0.2f)), this.signalTexture3);
+            GUI.DrawTexture(new Rect(Screen.width * 0.4f, Screen.height * 0.3f, Screen.width * 0.2f, Screen.width * 0.2f), this.signalTexture3);
         }
         if (this.counter == 4)
         {
-            float num = (float)UnityEngine.Screen.width * 0.45f;
             // Each OnGUI pass increments oneI four times, so the fourth signal grows every frame
             // while counter is 4. Integer division halves the offset so the image stays roughly
             // centred. countDownStart resets oneI to 0 on every tick.
-            int num2 = this.oneI++;
-            float num3 = num - num2 / 2;
-            float num4 = (float)UnityEngine.Screen.height * 0.4f;
-            int num5 = this.oneI++;
-            float num6 = num4 - num5 / 2;
-            float num7 = (float)UnityEngine.Screen.width * 0.1f;
-            int num8 = this.oneI++;
-            float num9 = num7 + (float)num8;
-            float num10 = (float)UnityEngine.Screen.height * 0.1f;
-            int num11 = this.oneI++;
-            GUI.DrawTexture(new Rect(num3, num6, num9, num10 + (float)num11), this.signalTexture4);
+            GUI.DrawTexture(new Rect(Screen.width * 0.45f - this.oneI++ / 2, Screen.height * 0.4f - this.oneI++ / 2, Screen.width * 0.1f + this.oneI++, Screen.height * 0.1f + this.oneI++), this.signalTexture4);
         }
     }
 
@@ -218,7 +207,7 @@ public class LapTimer : MonoBehaviour
         // and the growing signal 4 shows at counter 4. The step from 5 to 6 opens the race.
         while (this.counter < 6)
         {
-            yield return (object)new WaitForSeconds(1);
+            yield return new WaitForSeconds(1);
             if (this.counter < 5)
             {
                 this.oneI = 0;
