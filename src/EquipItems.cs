@@ -17,7 +17,7 @@ public class EquipItems : MonoBehaviour
 			InvEquipment eq = GetComponent<InvEquipment>();
 			// Adds an equipment component if the object has none.
 			if (eq == null) eq = gameObject.AddComponent<InvEquipment>();
-			int w = 12;
+			int qualityLevels = 12;
 
 			for (int i = 0, imax = itemIDs.Length; i < imax; ++i)
 			{
@@ -27,8 +27,8 @@ public class EquipItems : MonoBehaviour
 				if (bi != null)
 				{
 					InvGameItem item = new InvGameItem(id, bi);
-					// The int overload of Random.Range excludes w, so quality is 0 to 11.
-					item.quality = (InvGameItem.Quality)Random.Range(0, w);
+					// The int overload of Random.Range excludes qualityLevels, so quality is 0 to 11.
+					item.quality = (InvGameItem.Quality)Random.Range(0, qualityLevels);
 					item.itemLevel = NGUITools.RandomRange(bi.minItemLevel, bi.maxItemLevel);
 					eq.Equip(item);
 				}

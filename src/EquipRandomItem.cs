@@ -18,13 +18,13 @@ public class EquipRandomItem : MonoBehaviour
 		// Without this, Random.Range(0, 0) would return index 0 on an empty list.
 		if (items.Count == 0) return;
 
-		int w = 12;
+		int qualityLevels = 12;
 
 		// Pick a random item
 		int id = Random.Range(0, items.Count);
 		InvBaseItem bi = items[id];
 		InvGameItem item = new InvGameItem(id, bi);
-		item.quality = (InvGameItem.Quality)Random.Range(0, w);
+		item.quality = (InvGameItem.Quality)Random.Range(0, qualityLevels);
 		item.itemLevel = NGUITools.RandomRange(bi.minItemLevel, bi.maxItemLevel);
 		equipment.Equip(item);
 	}
